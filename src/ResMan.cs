@@ -423,12 +423,17 @@ namespace ResourceMan
 		/// <typeparam name="T">The 1st type parameter.</typeparam>
 		public T LoadObjectWithContext<T>(Context context, string resManPath) where T : UnityEngine.Object
 		{
-			// Pushing makes this context the one LoadObject peeks. The pop runs only if LoadObject
-			// returns normally.
+			// Pushing makes this context the one LoadObject peeks. The pop runs however LoadObject
+			// ends.
 			PushThemeContext(context);
-			T obj = LoadObject<T>(resManPath);
-			PopThemeContext();
-			return obj;
+			try
+			{
+				return LoadObject<T>(resManPath);
+			}
+			finally
+			{
+				PopThemeContext();
+			}
 		}
 
 		public T LoadObjectWithTheme<T>(string themeName, string resManPath) where T : UnityEngine.Object
