@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using ResourceMan;
 using Xunit;
 
 namespace ResourceMan.Tests

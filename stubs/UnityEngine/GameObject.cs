@@ -34,16 +34,15 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Every component of type T, missing scripts included as null entries.
+		/// Every component of type T; a missing script is a null entry among Components and Objects.
 		/// </summary>
 		public T[] GetComponents<T>()
 		{
 			List<T> found = new List<T>();
 			foreach (Component component in components)
 			{
-				if (component == null)
-					found.Add(default(T));
-				else if (component is T)
+				// a missing script answers for the types that it could have been
+				if (component == null ? typeof(T).IsAssignableFrom(typeof(Component)) : component is T)
 					found.Add((T)(object)component);
 			}
 			return found.ToArray();
