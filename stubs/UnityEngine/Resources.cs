@@ -32,11 +32,12 @@ namespace UnityEngine
 		{
 			string file = Path.Combine(folder, path);
 			string directory = Path.GetDirectoryName(file);
+			string fileName = Path.GetFileName(file);
 			if (!Directory.Exists(directory))
 				return null;
 			foreach (string candidate in Directory.GetFiles(directory))
 			{
-				if (Path.GetFileNameWithoutExtension(candidate) != Path.GetFileName(file))
+				if (Path.GetFileNameWithoutExtension(candidate) != fileName)
 					continue;
 				Object asset = ReadAsset(candidate);
 				if (type.IsInstanceOfType(asset))
