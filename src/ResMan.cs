@@ -344,9 +344,9 @@ namespace ResourceMan
 		{
 			UnityEngine.Object baseObj;
 			bool success = TryLoadObjectWithTheme(themeName, resManPath, typeof(T), out baseObj);
-			// Casting through object throws InvalidCastException if the loaded asset is not a T,
-			// instead of returning false. A null result passes through.
-			obj = (T)((object)baseObj);
+			// The cast throws InvalidCastException if the loaded asset is not a T, instead of
+			// returning false. A null result passes through.
+			obj = (T)baseObj;
 			return success;
 		}
 
